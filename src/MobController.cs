@@ -226,9 +226,11 @@ public class MobController : MonoBehaviour
 
         public static void DrawScreenRectWithBorder(Rect rect, Color fillColor, Color borderColor, float borderWidth)
         {
-            // The border is the whole rect, then the fill is drawn inset by borderWidth on each
-            // side.
-            DrawScreenRect(rect, borderColor);
+            // The border is four strips, then the fill is drawn inset by borderWidth on each side.
+            DrawScreenRect(new Rect(rect.xMin, rect.yMin, rect.width, borderWidth), borderColor);
+            DrawScreenRect(new Rect(rect.xMin, rect.yMax - borderWidth, rect.width, borderWidth), borderColor);
+            DrawScreenRect(new Rect(rect.xMin, rect.yMin + borderWidth, borderWidth, rect.height - borderWidth * 2), borderColor);
+            DrawScreenRect(new Rect(rect.xMax - borderWidth, rect.yMin + borderWidth, borderWidth, rect.height - borderWidth * 2), borderColor);
             DrawScreenRect(new Rect(rect.xMin + borderWidth, rect.yMin + borderWidth, rect.width - borderWidth * 2, rect.height - borderWidth * 2), fillColor);
         }
 

@@ -138,7 +138,10 @@ public class GameTests
         var draws = Drag(250, 560, 430, 440);
         Assert.Equal(new[]
         {
-            (new Rect(250, 40, 180, 120), new Color(0.75f, 0.75f, 0.75f, 0.75f)),
+            (new Rect(250, 40, 180, 4), new Color(0.75f, 0.75f, 0.75f, 0.75f)),
+            (new Rect(250, 156, 180, 4), new Color(0.75f, 0.75f, 0.75f, 0.75f)),
+            (new Rect(250, 44, 4, 112), new Color(0.75f, 0.75f, 0.75f, 0.75f)),
+            (new Rect(426, 44, 4, 112), new Color(0.75f, 0.75f, 0.75f, 0.75f)),
             (new Rect(254, 44, 172, 112), new Color(0.5f, 0.5f, 0.5f, 0.25f)),
         }, draws);
         Assert.Empty(GUI.draws);

@@ -83,6 +83,8 @@ namespace UnityEngine
 
         public float xMin => x;
         public float yMin => y;
+        public float xMax => x + width;
+        public float yMax => y + height;
 
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
         {
