@@ -23,13 +23,11 @@ public class InvaderController : MonoBehaviour
         if (isSelected)
         {
             // Selected invaders are tinted green; others are reset to white every frame.
-            Color debugColor = new Color(0.75f, 1f, 0.75f, 1f);
-            sr.color = debugColor;
+            sr.color = new Color(0.75f, 1f, 0.75f, 1f);
         }
         else
         {
-            Color debugColor = new Color(1f, 1f, 1f, 1f);
-            sr.color = debugColor;
+            sr.color = Color.white;
         }
     }
 
