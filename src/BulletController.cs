@@ -14,7 +14,7 @@ public class BulletController : MonoBehaviour
     {
         // Velocity is set once here and never refreshed, so the bullet flies straight up at a
         // constant speed for its whole life.
-        rb.velocity = new Vector2(0, 1 * moveSpeed);
+        rb.velocity = new Vector2(0, moveSpeed);
     }
 
     // Update is called once per frame

@@ -29,7 +29,7 @@ public class DefenderController : MonoBehaviour
     {
         // Random.Range with int bounds excludes the max, so 0 or 1: an even chance of starting
         // left or right.
-        workingVelocity.x = Random.Range(0, 2) != 0 ? -1 * moveSpeed : moveSpeed;
+        workingVelocity.x = Random.Range(0, 2) != 0 ? -moveSpeed : moveSpeed;
     }
 
     // Update is called once per frame
@@ -60,7 +60,7 @@ public class DefenderController : MonoBehaviour
                 percentChanceToTurn = Mathf.Abs(rb.position.x) / 6f;
                 if (Random.Range(0f, 1f) <= percentChanceToTurn)
                 {
-                    workingVelocity.x = -1 * workingVelocity.x;
+                    workingVelocity.x = -workingVelocity.x;
                 }
                 moveTimer = 0f;
             }

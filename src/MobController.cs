@@ -142,11 +142,11 @@ public class MobController : MonoBehaviour
         {
             // Integer division: with 10 invaders and 2 rows, i runs from -2 to 2, giving 5 per
             // row; an odd per-row count yields more invaders than requested.
-            for (int i = -1 * quantity / 2 / rows ; i <= quantity / 2 / rows; i++ )
+            for (int i = -quantity / 2 / rows; i <= quantity / 2 / rows; i++)
             {
                 // Each row sits one unit lower, starting at y = 4, and invaders are parented to
                 // the mob so they follow its motion.
-                mob.Add(Instantiate(invaders[Random.Range(0,3)], new Vector3(i, 4 - r, 0), Quaternion.identity, gameObject.transform));
+                mob.Add(Instantiate(invaders[Random.Range(0, invaders.Length)], new Vector3(i, 4 - r, 0), Quaternion.identity, gameObject.transform));
 
             }
         }
@@ -179,7 +179,7 @@ public class MobController : MonoBehaviour
     {
         foreach (var invader in mob)
         {
-            if (invader.GetComponent<InvaderController>().hasReachedEnd() == true)
+            if (invader.GetComponent<InvaderController>().hasReachedEnd())
             {
                 return true;
             }
