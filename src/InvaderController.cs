@@ -59,10 +59,9 @@ public class InvaderController : MonoBehaviour
         }
     }
 
-    public void SetXVelocity(float xVelocity)
+    public void MoveHorizontally(float xVelocity)
     {
-        // Despite its name this moves the position directly by speed times frame delta rather than
-        // setting velocity.
+        // Moves the position directly by speed times frame delta rather than setting velocity.
         rb.position = new Vector2(rb.position.x + xVelocity * Time.deltaTime, rb.position.y);
     }
 

@@ -106,7 +106,7 @@ public class MobController : MonoBehaviour
             {
                 // GetAxisRaw gives -1, 0 or 1, so each selected invader moves by xSpeed per second
                 // with no easing.
-                invader.GetComponent<InvaderController>().SetXVelocity(Input.GetAxisRaw("Horizontal") * xSpeed);   
+                invader.GetComponent<InvaderController>().MoveHorizontally(Input.GetAxisRaw("Horizontal") * xSpeed);   
             }
         }
     }
